@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using System.Diagnostics;
 
 namespace EditItemsWithDetails_RIA
@@ -19,6 +17,9 @@ namespace EditItemsWithDetails_RIA
             this.UnhandledException += this.Application_UnhandledException;
 
             InitializeComponent();
+
+            // The application-wide WebContext, kept as a lifetime object and reached as WebContext.Current.
+            this.ApplicationLifetimeObjects.Add(new WebContext());
         }
 
         private void Application_Startup(object sender, StartupEventArgs e)
