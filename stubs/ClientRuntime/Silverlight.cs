@@ -147,10 +147,15 @@ namespace System.Windows
                 if (attribute.Name == X + "Name")
                 {
                     (names ??= new())[attribute.Value] = instance;
+                    if (frameworkElement != null)
+                    {
+                        frameworkElement.Name = attribute.Value;
+                    }
+                    continue;
                 }
                 PropertyInfo property = instance.GetType().GetProperty(attribute.Name.LocalName);
                 // x: and xmlns attributes, and those that only lay out (Background, Margin, Grid.Row), have no property here.
-                if (property == null || attribute.IsNamespaceDeclaration || (attribute.Name.Namespace == X && attribute.Name.LocalName != "Name"))
+                if (property == null || attribute.IsNamespaceDeclaration || attribute.Name.Namespace == X)
                 {
                     continue;
                 }
