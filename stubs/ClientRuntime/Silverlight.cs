@@ -241,14 +241,15 @@ namespace System.Windows.Threading
 
         public void BeginInvoke(Action work) => queue.Add(work);
 
-        // Work off the UI thread (a load) is outstanding until it queues its completion.
+        // Work off the UI thread (a load) is outstanding until the completion it queues runs, so that Run never
+        // waits on a completion that it has already taken.
         internal void BeginOutstanding() => Interlocked.Increment(ref outstanding);
 
-        internal void EndOutstanding(Action completion)
+        internal void EndOutstanding(Action completion) => queue.Add(() =>
         {
-            queue.Add(completion);
             Interlocked.Decrement(ref outstanding);
-        }
+            completion();
+        });
 
         // Runs queued work until nothing is queued and nothing is outstanding. An exception that escapes
         // the work goes to Application.UnhandledException, and leaves the run only when not handled there.
