@@ -22,7 +22,7 @@ namespace EditItemsWithDetails_RIA
 
             // Customers are loaded in full with no limit so that the Customer reference of each
             // loaded order can be resolved.
-            LoadOperation<Customer> loadCustomers = context.Load(context.GetCustomersQuery());
+            context.Load(context.GetCustomersQuery());
 
             LoadOperation<Order> loadOrders = context.Load(query);
 
