@@ -59,8 +59,8 @@ namespace EditItemsWithDetails_RIA
                 // ExceptionObject.Message and StackTrace are joined with no separator between
                 // them.
                 string errorMsg = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                // Double quotes and CRLF are escaped because the message is placed inside a
-                // double-quoted JavaScript string literal.
+                // Double quotes become single quotes and CRLF becomes \n because the message is
+                // placed inside a double-quoted JavaScript string literal.
                 errorMsg = errorMsg.Replace('"', '\'').Replace("\r\n", @"\n");
 
                 // Throwing from script shows the error through the browser's own script error
