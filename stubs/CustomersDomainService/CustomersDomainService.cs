@@ -47,7 +47,7 @@ namespace EditItemsWithDetails_RIA.Web
             using HttpListenerResponse response = context.Response;
             if (result == null)
             {
-                response.StatusCode = 404;
+                response.StatusCode = (int)HttpStatusCode.NotFound;
                 return;
             }
             if (int.TryParse(context.Request.QueryString["$take"], out int take))
